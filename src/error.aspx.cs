@@ -1,0 +1,45 @@
+namespace renneza
+{
+	using System;
+	using System.ComponentModel;
+	using System.Drawing;
+	using System.Web;
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+
+	public class error : System.Web.UI.Page
+	{ 
+		protected System.Web.UI.WebControls.Image Image1;
+		protected System.Web.UI.WebControls.HyperLink HyperLink1;
+		protected System.Web.UI.WebControls.HyperLink HyperLink_Help;
+		protected System.Web.UI.WebControls.Label Label2;
+		protected System.Web.UI.WebControls.Label Label1;
+	
+		private void Page_Load(object sender, System.EventArgs e)
+		{    
+		
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
