@@ -197,8 +197,8 @@ namespace renneza
 
 
 			ProcessStartInfo procInfo = new ProcessStartInfo();
-			procInfo.FileName=Session["algoName"]+@".exe"; //the name of the file to start
-			procInfo.WorkingDirectory=Server.MapPath("tools")+"\\";
+			procInfo.FileName=System.IO.Path.Combine(Server.MapPath("tools"), Session["algoName"]+@".exe"); //the file to start, in tools
+			procInfo.WorkingDirectory=Server.MapPath("tools");
 			procInfo.Arguments=str;
 
 			System.Diagnostics.Process proc=null; 

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="algorithmDesc.aspx.cs" AutoEventWireup="false" Inherits="renneza.algorithmDesc" %>
