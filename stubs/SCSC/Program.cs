@@ -33,10 +33,10 @@ namespace SCSC
 			foreach (string line in File.ReadAllLines(param["genePairFile"]))
 			{
 				string[] pair = line.Split('\t');
-				if (pair.Length < 2 || !hm.ContainsKey(pair[0].Trim()) || !ms.ContainsKey(pair[1].Trim()))
+				if (pair.Length < 2 || !hm.ContainsKey(pair[0] = pair[0].Trim()) || !ms.ContainsKey(pair[1] = pair[1].Trim()))
 					continue;
-				string[] hmValues = hm[pair[0].Trim()], msValues = ms[pair[1].Trim()];
-				rows.Add(pair[0].Trim() + "\t" + pair[1].Trim() + "\t" + string.Join("\t", hmValues) + "\t" + string.Join("\t", msValues));
+				string[] hmValues = hm[pair[0]], msValues = ms[pair[1]];
+				rows.Add(pair[0] + "\t" + pair[1] + "\t" + string.Join("\t", hmValues) + "\t" + string.Join("\t", msValues));
 				List<double> point = new List<double>(Standardize(hmValues));
 				point.AddRange(Standardize(msValues));
 				points.Add(point.ToArray());
@@ -186,9 +186,16 @@ namespace SCSC
 		private static int Nearest(double[] point, List<double[]> centres)
 		{
 			int nearest = 0;
+			double nearestDistance = Distance(point, centres[0]);
 			for (int c = 1; c < centres.Count; c++)
-				if (Distance(point, centres[c]) < Distance(point, centres[nearest]))
+			{
+				double d = Distance(point, centres[c]);
+				if (d < nearestDistance)
+				{
 					nearest = c;
+					nearestDistance = d;
+				}
+			}
 			return nearest;
 		}
 	}
