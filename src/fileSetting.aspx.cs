@@ -45,6 +45,7 @@ namespace renneza
 			oleDbDataAdapter1 = new System.Data.OleDb.OleDbDataAdapter();
 			oleDbDataAdapter1.SelectCommand = oleDbSelectCommand1;
 			oleDbDataAdapter1.Fill(dataSet2, "algorithms");
+			objConnection.Close();
 
 			Datagrid2.DataBind();
 
@@ -151,7 +152,7 @@ namespace renneza
 					}
 					else
 					{
-						string fn = System.IO.Path.GetFileName(nfile.PostedFile.FileName).Replace(" ","_");
+						string fn = System.IO.Path.ChangeExtension(System.IO.Path.GetFileName(nfile.PostedFile.FileName), ".txt").Replace(" ","_");
 						string AlgoName=Session["algoName"].ToString().Replace(" ","_");
 						string inputFileName="input_"+AlgoName+"_"+paramSetting.GetUniqueString()+"_"+fn;
 						String SaveLocation = Server.MapPath("Data") + "\\" + inputFileName;

@@ -37,7 +37,7 @@ namespace renneza
 			if (Session["filenum"]==null)
 				Response.Redirect("./error.aspx");
 
-			string sheet="SCSC";
+			string sheet=Session["algoName"].ToString();
 
 			String strConn = "Provider=Microsoft.Jet.OleDb.4.0;";
 
@@ -125,7 +125,7 @@ namespace renneza
 
 		public static String GetUniqueString()
 		{
-			return DateTime.Now.ToString("yyyyMMddhhmmss");
+			return DateTime.Now.ToString("yyyyMMddHHmmss");
 		}
 
 		private void Button2_Click(object sender, System.EventArgs e)
@@ -150,6 +150,7 @@ namespace renneza
 			upDate_usedTimes = new OleDbCommand("UPDATE algorithmInfo SET usedTimes=" + t + " WHERE algorithmName=?", objConnection);
 			upDate_usedTimes.Parameters.AddWithValue("algorithmName", Session["algoName"].ToString());
 			upDate_usedTimes.ExecuteNonQuery();
+			objConnection.Close();
 
 			string Alargo=Session["algoName"].ToString().Replace(" ","_");
 			string str="params_"+Alargo+"_"+GetUniqueString()+".txt";

@@ -99,12 +99,12 @@ namespace renneza
 			for (int j=0;j<field_num;j++)
 			{
 				if (j<field_step)
-					dt.Columns.Add(new DataColumn(lineInfo[j],typeof(string)));
+					dt.Columns.Add(new DataColumn(HttpUtility.HtmlEncode(lineInfo[j]),typeof(string)));
 				else if (j==next_step)
 				{
 					for (int k=0;k<clusterID_counter;k++)
 						dt.Columns.Add(new DataColumn("seperator"+next_step.ToString()+k.ToString(),typeof(string)));
-					dt.Columns.Add(new DataColumn(lineInfo[j],typeof(string)));
+					dt.Columns.Add(new DataColumn(HttpUtility.HtmlEncode(lineInfo[j]),typeof(string)));
 					if (ws_counter<clusternum2.Count)
 					{
 						next_step+=Int32.Parse(clusternum2[ws_counter].ToString());
@@ -113,7 +113,7 @@ namespace renneza
 				}
 				else
 				{
-					string str=j.ToString()+"-"+lineInfo[j];
+					string str=j.ToString()+"-"+HttpUtility.HtmlEncode(lineInfo[j]);
 					dt.Columns.Add(new DataColumn(str,typeof(string)));
 				}
 			}
@@ -181,7 +181,7 @@ namespace renneza
 						for (int i=0;i<field_num+clusternum2.Count-1;i++)
 						{						
 							if (i<field_step)
-								dr[i]=lineInfo[i].Substring(0,Math.Min(20,lineInfo[i].Length));
+								dr[i]=HttpUtility.HtmlEncode(lineInfo[i].Substring(0,Math.Min(20,lineInfo[i].Length)));
 							else if (i==itemid)
 							{
 								dr[i]="|"; //seperator
@@ -192,7 +192,7 @@ namespace renneza
 								}
 							}
 							else
-								dr[i]=lineInfo[i-ws_counter2+1];
+								dr[i]=HttpUtility.HtmlEncode(lineInfo[i-ws_counter2+1]);
 						}
 
 						dt.Rows.Add(dr);

@@ -150,11 +150,11 @@ namespace renneza
 				string s = "#" + r + g + b;
 
 				szMap = szMap + "<tr><td><font size=\"1\">" + fValue.ToString().Substring(0, Math.Min(5,fValue.ToString().Length)) + "</font></td>" +
-					"<td><DIV style=\"WIDTH=" + NODE_WIDTH.ToString() + "px; CURSOR:help; BACKGROUND-COLOR:" + s + "\">" +
+					"<td><DIV style=\"WIDTH:" + NODE_WIDTH.ToString() + "px; CURSOR:help; BACKGROUND-COLOR:" + s + "\">" +
 					"<a title=\"" + fValue.ToString() + "\">" +
 					"<font color=\"" + s + "\" size=\"1\">M</font></a></div></td>";
 			}
-			szMap += "<tr><td><font size=\"1\">missing data</font></td><td><DIV style=\"WIDTH=" + NODE_WIDTH.ToString() + "px; CURSOR:help; BACKGROUND-COLOR:#000000\"><a title=\"missing data\"><font color=\"#000000\" size=\"1\">M</font></a></div></td>";
+			szMap += "<tr><td><font size=\"1\">missing data</font></td><td><DIV style=\"WIDTH:" + NODE_WIDTH.ToString() + "px; CURSOR:help; BACKGROUND-COLOR:#000000\"><a title=\"missing data\"><font color=\"#000000\" size=\"1\">M</font></a></div></td>";
 			Label_legend.Text = szMap;
 		}
 
@@ -253,6 +253,7 @@ namespace renneza
 
 			sw.WriteLine("</body></html>");
 			sw.Close();	
+			sr.Close();
 		}
 
 		/// <summary>
@@ -423,7 +424,7 @@ namespace renneza
 
 			for (int j = 0; j < TotalItemNum; j++)
 			{
-				szMap = szMap + "<td><DIV style=\"WIDTH=" + width.ToString() + "px; CURSOR:help; BACKGROUND-COLOR:";
+				szMap = szMap + "<td><DIV style=\"WIDTH:" + width.ToString() + "px; CURSOR:help; BACKGROUND-COLOR:";
                 szMap = szMap + values_color[j];
 				szMap = szMap + "\">";
 				szMap = szMap + "<a title=\"";
@@ -519,11 +520,13 @@ namespace renneza
 					MaskCount ++;
 				}
 
-			// No masked-in values, or all equal values, give a zero divisor and the float results
-			// become NaN or infinity.
 			fRunningSum /= MaskCount;
 			fRunningSumSquare /= MaskCount;
 			fDeviation = (float)Math.Sqrt(fRunningSumSquare - fRunningSum*fRunningSum);
+			// All equal values leave no deviation (zero, or NaN after rounding); dividing by 1 then
+			// keeps each value at about 0, its distance from the mean.
+			if (!(fDeviation > 0))
+				fDeviation = 1;
 
 			for (int i=0; i<TotalItemNum; i++)
 				temppD.Add((newValue[i] - fRunningSum)/fDeviation);

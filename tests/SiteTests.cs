@@ -42,6 +42,13 @@ namespace renneza.Tests
 		{
 			server.Kill(true);
 		}
+
+		/// <summary>The files that the site's Mono process holds open.</summary>
+		public IEnumerable<string> OpenFiles()
+		{
+			Process mono = Process.GetProcessesByName("mono").Single(p => File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(":18081"));
+			return Directory.GetFiles("/proc/" + mono.Id + "/fd").Select(fd => new FileInfo(fd).LinkTarget ?? "");
+		}
 	}
 
 	public class SiteTests : IClassFixture<Site>
@@ -145,6 +152,7 @@ namespace renneza.Tests
 			string html = Get("fileSetting.aspx").html;
 			var page = Post("fileSetting.aspx", html, new Dictionary<string, string> { { "BNext", "x" } }, ("Datagrid2$ctl01$input2", "a.txt", "gene\tc1\nA\t1\n"));
 			Assert.Equal("/fileSetting.aspx", page.path);
+			Assert.DoesNotContain(site.OpenFiles(), f => f.EndsWith("algorithms.mdb"));
 		}
 
 		[Fact]
@@ -170,6 +178,7 @@ namespace renneza.Tests
 			Assert.DoesNotContain("id=\"Label1\"", page.html);
 			string download = Regex.Match(page.html, "id=\"HyperLinkDownLoad\" href=\"([^\"]*)\"").Groups[1].Value;
 			Assert.StartsWith("2\t4\t3\n", Get(download).html);
+			Assert.DoesNotContain(site.OpenFiles(), f => f.EndsWith("algorithms.mdb"));
 		}
 
 		[Fact]
@@ -193,6 +202,7 @@ namespace renneza.Tests
 			Run("2");
 			string html = Get("visualization.aspx").html;
 			Assert.Contains("Heat map for SCSC", html);
+			Assert.DoesNotContain(site.OpenFiles(), f => f.Contains("/Result/"));
 			Assert.Equal(FlyGenes.Length, Regex.Matches(html, "<tr><td nowrap>").Count);
 			string[] colours = Regex.Matches(html, "BACKGROUND-COLOR:(#[0-9a-f]{6})").Select(m => m.Groups[1].Value).ToArray();
 			Assert.True(colours.Distinct().Count() > 5);
@@ -211,12 +221,17 @@ namespace renneza.Tests
 			string html = Get("fileSetting.aspx").html;
 			var page = Post("fileSetting.aspx", html, new Dictionary<string, string> { { "BNext", "x" } },
 				("Datagrid2$ctl01$input2", "h" + name + ".txt", "hgene\ta\tb\tc\td\nH1\t1\t2\t3\t4\nH2\t1\t2\t3\t5\nH3\t4\t3\t2\t1\nH4\t5\t3\t2\t1\n"),
-				("Datagrid2$ctl02$input2", "f" + name + ".txt", "fgene\tx\ty\tz\nF1\t1\t2\t3\nF2\t1\tNA\t4\nF3\t3\t2\t1\nF4\t4\t2\t1\n"),
-				("Datagrid2$ctl03$input2", "p" + name + ".txt", "H1\tF1\nH2\tF2\nH3\tF3\nH4\tF4\n"));
+				("Datagrid2$ctl02$input2", "f" + name + ".txt", "fgene\tx\ty\tz\nF1\t1\t2\t3\nF2&3\t1\tNA\t4\nF3\t3\t2\t1\nF4\t4\t2\t1\n"),
+				("Datagrid2$ctl03$input2", "p" + name + ".tsv", "H1\tF1\nH2\tF2&3\nH3\tF3\nH4\tF4\n"));
 			Assert.Equal("/paramSetting.aspx", page.path);
+			// Stored as text whatever the upload's extension, so that the server never runs it.
 			Assert.Single(Directory.GetFiles(Path.Combine(site.Root, "src", "Data"), "input_SCSC_*_p" + name + ".txt"));
-			List<List<string>> clusters = Clusters(Run("2").html);
-			Assert.Equal(new[] { new List<string> { "F1", "F2" }, new List<string> { "F3", "F4" } }, clusters.OrderBy(c => c[0]));
+			string results = Run("2").html;
+			List<List<string>> clusters = Clusters(results);
+			Assert.Equal(new[] { new List<string> { "F1", "F2&amp;3" }, new List<string> { "F3", "F4" } }, clusters.OrderBy(c => c[0]));
+			string box = Regex.Matches(results, "name=\"(ResultGrid\\$ctl\\d+\\$checkbox1)\"")[0].Groups[1].Value;
+			var chosen = Post("showResults.aspx", results, new Dictionary<string, string> { { box, "on" }, { "Button1", "x" } });
+			Assert.Equal(new[] { clusters[0] }, Clusters(chosen.html).Where(c => c.Count > 0));
 		}
 	}
 }

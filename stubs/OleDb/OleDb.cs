@@ -26,6 +26,11 @@ namespace System.Data.OleDb
 		{
 			sqlite.Open();
 		}
+
+		public void Close()
+		{
+			sqlite.Close();
+		}
 	}
 
 	public class OleDbParameterCollection
@@ -66,7 +71,9 @@ namespace System.Data.OleDb
 
 		public int ExecuteNonQuery()
 		{
-			return ToSqlite().ExecuteNonQuery();
+			// Disposed at once, so that a closed connection holds no statement and releases the file.
+			using (SqliteCommand command = ToSqlite())
+				return command.ExecuteNonQuery();
 		}
 	}
 
@@ -76,7 +83,8 @@ namespace System.Data.OleDb
 
 		public int Fill(DataSet dataSet, string srcTable)
 		{
-			return new SqliteDataAdapter(SelectCommand.ToSqlite()).Fill(dataSet, srcTable);
+			using (SqliteCommand command = SelectCommand.ToSqlite())
+				return new SqliteDataAdapter(command).Fill(dataSet, srcTable);
 		}
 	}
 }
