@@ -88,6 +88,13 @@ namespace renneza.Tests
 			return Post("paramSetting.aspx", html, new Dictionary<string, string> { { "Datagrid1$ctl01$TextBox2", clusterNum }, { "Datagrid1$ctl02$TextBox2", "100" }, { "Button2", "Run" } });
 		}
 
+		/// <summary>Ticks the given cluster's checkbox (from 0) on the results page and asks for the chosen clusters.</summary>
+		private (string html, string path) Choose(string results, int cluster)
+		{
+			string box = Regex.Matches(results, "name=\"(ResultGrid\\$ctl\\d+\\$checkbox1)\"")[cluster].Groups[1].Value;
+			return Post("showResults.aspx", results, new Dictionary<string, string> { { box, "on" }, { "Button1", "x" } });
+		}
+
 		private (string html, string path) UseDefaultFiles()
 		{
 			return Post("fileSetting.aspx", Get("fileSetting.aspx").html, new Dictionary<string, string> { { "Button1", "x" } });
@@ -187,8 +194,7 @@ namespace renneza.Tests
 			UseDefaultFiles();
 			string html = Run("3").html;
 			List<string> chosen = Clusters(html)[1];
-			string box = Regex.Matches(html, "name=\"(ResultGrid\\$ctl\\d+\\$checkbox1)\"")[1].Groups[1].Value;
-			var page = Post("showResults.aspx", html, new Dictionary<string, string> { { box, "on" }, { "Button1", "x" } });
+			var page = Choose(html, 1);
 			Assert.Equal("/showPartialResults.aspx", page.path);
 			Assert.Equal(new[] { chosen }, Clusters(page.html).Where(c => c.Count > 0));
 			string map = Get("visualization.aspx").html;
@@ -229,8 +235,7 @@ namespace renneza.Tests
 			string results = Run("2").html;
 			List<List<string>> clusters = Clusters(results);
 			Assert.Equal(new[] { new List<string> { "F1", "F2&amp;3" }, new List<string> { "F3", "F4" } }, clusters.OrderBy(c => c[0]));
-			string box = Regex.Matches(results, "name=\"(ResultGrid\\$ctl\\d+\\$checkbox1)\"")[0].Groups[1].Value;
-			var chosen = Post("showResults.aspx", results, new Dictionary<string, string> { { box, "on" }, { "Button1", "x" } });
+			var chosen = Choose(results, 0);
 			Assert.Equal(new[] { clusters[0] }, Clusters(chosen.html).Where(c => c.Count > 0));
 		}
 	}
