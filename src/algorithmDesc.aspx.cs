@@ -14,7 +14,7 @@ namespace renneza
 		private void Page_Load(object sender, System.EventArgs e)
 		{    
 			System.Collections.Specialized.NameValueCollection nvc=Request.QueryString;
-			String algorithmName=(String)nvc.GetValues("algorithmName")[0];
+			String algorithmName=nvc.GetValues("algorithmName")[0];
 			Response.Redirect("./tools/"+Uri.EscapeDataString(algorithmName)+".html");
 			
 		}

@@ -123,7 +123,7 @@ namespace renneza
 
 				str="file"+j.ToString();
 
-				Session[str]=fileParamName+" = ../Data/" + nlabel2.Text;;
+				Session[str]=fileParamName+" = ../Data/" + nlabel2.Text;
 
 			}
 			Response.Redirect("./paramSetting.aspx");

@@ -145,9 +145,7 @@ namespace renneza
 
 			int t=Int32.Parse(dataSet3.Tables[0].Rows[0].ItemArray[0].ToString());
 			t=t+1;
-			OleDbCommand upDate_usedTimes = null;
-
-			upDate_usedTimes = new OleDbCommand("UPDATE algorithmInfo SET usedTimes=" + t + " WHERE algorithmName=?", objConnection);
+			OleDbCommand upDate_usedTimes = new OleDbCommand("UPDATE algorithmInfo SET usedTimes=" + t + " WHERE algorithmName=?", objConnection);
 			upDate_usedTimes.Parameters.AddWithValue("algorithmName", Session["algoName"].ToString());
 			upDate_usedTimes.ExecuteNonQuery();
 			objConnection.Close();

@@ -116,7 +116,7 @@ namespace renneza
 			int Index_For_Seperator = 0;
 			// First separator position is after the gene columns plus the first group, e.g. 2 gene
 			// columns and groups "3 4" put it at column 5.
-			int Pos_For_Seperator = int.Parse(Num_in_Each_For_Control[Index_For_Seperator].ToString()) + Num_of_Gene;;
+			int Pos_For_Seperator = int.Parse(Num_in_Each_For_Control[Index_For_Seperator].ToString()) + Num_of_Gene;
 			Index_For_Seperator++;
 			for ( int i = 0; i < TotalItemNum; i++ )
 				if ( i < Num_of_Gene )
@@ -206,7 +206,7 @@ namespace renneza
 						Names = currentLine.Split('\t');
 
 						int Index_For_Seperator_Local = 0;
-						int Pos_For_Seperator_Local = int.Parse(Num_in_Each_For_Control[Index_For_Seperator_Local++].ToString()) + Num_of_Gene;;
+						int Pos_For_Seperator_Local = int.Parse(Num_in_Each_For_Control[Index_For_Seperator_Local++].ToString()) + Num_of_Gene;
 					
 						// Walks the widened dt columns; values come from the source line shifted
 						// back by the separators already passed.
