@@ -150,15 +150,15 @@ namespace renneza
 			upDate_usedTimes.ExecuteNonQuery();
 			objConnection.Close();
 
-			string Alargo=Session["algoName"].ToString().Replace(" ","_");
-			string str="params_"+Alargo+"_"+GetUniqueString()+".txt";
+			string AlgoName=Session["algoName"].ToString().Replace(" ","_");
+			string str="params_"+AlgoName+"_"+GetUniqueString()+".txt";
 
 			String mapPath=Server.MapPath("tools")+"\\"+str;
 			System.IO.FileInfo fi = new System.IO.FileInfo(mapPath);
 			System.IO.StreamWriter sw = fi.CreateText();
 
 
-			string fileLocation="../Result/output_"+Alargo+"_"+paramSetting.GetUniqueString();
+			string fileLocation="../Result/output_"+AlgoName+"_"+paramSetting.GetUniqueString();
 			Session["OutputFileName"]=fileLocation+".txt";
 			sw.WriteLine("k_by_k_output_clusters = "+Session["OutputFileName"].ToString());
 			sw.WriteLine("outputFile_hm = "+fileLocation+"_hm.txt");
@@ -187,8 +187,8 @@ namespace renneza
 			for (int i=0;i<ItemNum;i++)
 			{
 				tbox=(TextBox)Datagrid1.Items[i].FindControl("TextBox2");
-				string paramanmeStr =Datagrid1.Items[i].Cells[0].Text;
-				string paramLine=paramanmeStr+" = "+tbox.Text;
+				string paramNameStr =Datagrid1.Items[i].Cells[0].Text;
+				string paramLine=paramNameStr+" = "+tbox.Text;
 				sw.WriteLine(paramLine);
 			}
 
