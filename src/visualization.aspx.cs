@@ -264,7 +264,7 @@ namespace renneza
 		{
 			ArrayList m_Values = new ArrayList();
 			ArrayList m_Masks = new ArrayList();
-			ArrayList m_StardDValues = new ArrayList();
+			ArrayList m_StandardizedValues = new ArrayList();
 
 			ArrayList values = new ArrayList();
 			ArrayList values_color = new ArrayList();
@@ -300,7 +300,7 @@ namespace renneza
 					m_Values.Add( Names[i] );
 					m_Masks.Add(1);
 				}
-			m_StardDValues = CalculateStandardizedDValue(m_Values, m_Masks);
+			m_StandardizedValues = CalculateStandardizedDValue(m_Values, m_Masks);
 
 			
 			for ( int i = NumOfGenes; i < TotalItemNum; i++ )
@@ -327,7 +327,7 @@ namespace renneza
 								m_Values.Add( Names[j] );
 								m_Masks.Add(1);
 							}
-						m_StardDValues = CalculateStandardizedDValue(m_Values, m_Masks);
+						m_StandardizedValues = CalculateStandardizedDValue(m_Values, m_Masks);
 
 						index = 0;
 					}
@@ -335,7 +335,7 @@ namespace renneza
 					// The separator column also carries a real value, so it is coloured here as
 					// well as adding the separator cell.
 					if ( int.Parse(m_Masks[index].ToString()) != 0 )
-						values.Add(m_StardDValues[index].ToString());
+						values.Add(m_StandardizedValues[index].ToString());
 					else
 						values.Add("missing data");
 					index ++;
@@ -343,7 +343,7 @@ namespace renneza
 				else
 				{
 					if ( int.Parse(m_Masks[index].ToString()) != 0 )
-							values.Add(m_StardDValues[index].ToString());
+							values.Add(m_StandardizedValues[index].ToString());
 						else
 							values.Add("missing data");
 						index ++;
@@ -508,7 +508,7 @@ namespace renneza
 
 			int TotalItemNum = values.Count;
 			float [] newValue = new float[TotalItemNum];
-			ArrayList temppD = new ArrayList();
+			ArrayList standardizedValues = new ArrayList();
 			
 			int MaskCount = 0;
 			for (int i=0; i<TotalItemNum; i++)
@@ -529,9 +529,9 @@ namespace renneza
 				fDeviation = 1;
 
 			for (int i=0; i<TotalItemNum; i++)
-				temppD.Add((newValue[i] - fRunningSum)/fDeviation);
+				standardizedValues.Add((newValue[i] - fRunningSum)/fDeviation);
 
-			return temppD;
+			return standardizedValues;
 		}
 	
 		private void Button1_Click(object sender, System.EventArgs e)
