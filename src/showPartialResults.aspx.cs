@@ -78,23 +78,23 @@ namespace renneza
 			int clusterID_counter=1;
 
 
-			ArrayList clusternum2=new ArrayList();
+			ArrayList group_sizes=new ArrayList();
 
 			line=sr.ReadLine();
 			sw.WriteLine(line);
 			lineInfo=line.Split('\t');
 			field_step=Int32.Parse(lineInfo[0]);
 			for (int i=1;i<lineInfo.Length;i++)
-				clusternum2.Add(lineInfo[i]);
+				group_sizes.Add(lineInfo[i]);
 
 			line=sr.ReadLine();
 			sw.WriteLine(line);
 			lineInfo=line.Split('\t');
 			field_num=lineInfo.Length;
 
-			int ws_counter=0;
-			int next_step=Int32.Parse(clusternum2[ws_counter].ToString())+field_step;
-			ws_counter++;
+			int group_counter=0;
+			int next_step=Int32.Parse(group_sizes[group_counter].ToString())+field_step;
+			group_counter++;
 
 			for (int j=0;j<field_num;j++)
 			{
@@ -105,10 +105,10 @@ namespace renneza
 					for (int k=0;k<clusterID_counter;k++)
 						dt.Columns.Add(new DataColumn("seperator"+next_step.ToString()+k.ToString(),typeof(string)));
 					dt.Columns.Add(new DataColumn(HttpUtility.HtmlEncode(lineInfo[j]),typeof(string)));
-					if (ws_counter<clusternum2.Count)
+					if (group_counter<group_sizes.Count)
 					{
-						next_step+=Int32.Parse(clusternum2[ws_counter].ToString());
-							ws_counter++;
+						next_step+=Int32.Parse(group_sizes[group_counter].ToString());
+						group_counter++;
 					}
 				}
 				else
@@ -119,7 +119,7 @@ namespace renneza
 			}
 
 			int showStep=1;
-			int isdeleted=0;
+			int cluster_ended=0;
 			int isnonsep=0;
 
 			while ((line=sr.ReadLine())!=null) 
@@ -127,9 +127,9 @@ namespace renneza
 			
 				if (line.Equals("NONE"))
 				{
-					if (isdeleted==0)
+					if (cluster_ended==0)
 					{
-						isdeleted=1;
+						cluster_ended=1;
 					    if (isnonsep==1)
 						{
 							isnonsep=0;
@@ -163,10 +163,10 @@ namespace renneza
 				}
 				else
 				{
-					if (isdeleted==1)
+					if (cluster_ended==1)
 					{
 						showStep++;
-						isdeleted=0;
+						cluster_ended=0;
 					}
 					
 					if (clusternum.Contains(showStep))
@@ -176,23 +176,23 @@ namespace renneza
 						dr=dt.NewRow();
 						lineInfo=line.Split('\t');
 
-						int ws_counter2=0;
-						int itemid=Int32.Parse(clusternum2[ws_counter2++].ToString())+field_step;
-						for (int i=0;i<field_num+clusternum2.Count-1;i++)
+						int group_counter2=0;
+						int itemid=Int32.Parse(group_sizes[group_counter2++].ToString())+field_step;
+						for (int i=0;i<field_num+group_sizes.Count-1;i++)
 						{						
 							if (i<field_step)
 								dr[i]=HttpUtility.HtmlEncode(lineInfo[i].Substring(0,Math.Min(20,lineInfo[i].Length)));
 							else if (i==itemid)
 							{
 								dr[i]="|"; //seperator
-								if (ws_counter2<clusternum2.Count)
+								if (group_counter2<group_sizes.Count)
 								{
-									itemid+=Int32.Parse (clusternum2[ws_counter2].ToString())+ws_counter2;
-									ws_counter2++;
+									itemid+=Int32.Parse (group_sizes[group_counter2].ToString())+group_counter2;
+									group_counter2++;
 								}
 							}
 							else
-								dr[i]=HttpUtility.HtmlEncode(lineInfo[i-ws_counter2+1]);
+								dr[i]=HttpUtility.HtmlEncode(lineInfo[i-group_counter2+1]);
 						}
 
 						dt.Rows.Add(dr);
